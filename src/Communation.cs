@@ -562,8 +562,8 @@ namespace QualeDex
 
 
         /// <summary>
-        /// Returns false only when UserGUID is stored as something other than bytes, such as the
-        /// empty string written by SetUserGUID; the caller can read ExceptionMessage.
+        /// Returns false only when UserGUID is stored as something other than bytes; the caller can
+        /// read ExceptionMessage.
         /// </summary>
         public bool GetUserproperties(ref string UserGUID, ref bool SaveProperties)
         {
@@ -607,9 +607,7 @@ namespace QualeDex
             else
             {
                 regKey.SetValue("SaveProperties", false);
-                // Stored as a string rather than bytes, so a later GetUserproperties call fails on
-                // the byte[] cast.
-                regKey.SetValue("UserGUID", "");
+                regKey.SetValue("UserGUID", new byte[0]);
             }
             regKey.Close(); //Close the Registry
         }
