@@ -10,7 +10,7 @@ namespace QualeDex
     /// Shows a tray balloon with a fixed bilingual notice about SMS codes; MessageType 0 gives the
     /// lockout warning, any other value the code-lifetime notice.
     /// </summary>
-    class ClassShowBaloon
+    public class ClassShowBaloon
     {
         public void Show(int MessageType = 0)
         {
