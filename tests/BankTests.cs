@@ -135,15 +135,17 @@ namespace QualeDex.Tests
         }
 
         [Fact]
-        public void WrongSmsCodeIsRefusedAndBooksNothing()
+        public void WrongSmsCodeIsRefusedAndNothingIsBooked()
         {
             string Wrong = ((int.Parse(SmsCode()) + 1) % 1000000).ToString("D6");
 
-            List<PrivoLiaConnectionArgs> Events = Send(Payments(1), Wrong);
-
-            Assert.Single(Events);
-            Assert.Equal(1, Events[0].RetCode);
-            Assert.Contains("SMS code", Events[0].ErrorDesctription);
+            foreach (DataSet Commands in new[] { Payments(1), StatementCommand() })
+            {
+                List<PrivoLiaConnectionArgs> Events = Send(Commands, Wrong);
+                Assert.Single(Events);
+                Assert.Equal(1, Events[0].RetCode);
+                Assert.Contains("SMS code", Events[0].ErrorDesctription);
+            }
             AssertOk(Send(StatementCommand(), SmsCode()));
             Assert.Equal(0, Statement.Rows.Count);
         }
