@@ -31,8 +31,14 @@ namespace QualeDex
                 "In case user enters wrong SMS code more than 3 times he/she is blocked. Unblock period is one hour.");
             else notifyIcon1_.BalloonTipText = ("გამოგზავნილი SMS კოდის ვალიდურია 3 წუთის განმავლობაში.\r\n" + "Sent SMS code is valid during 3 minuts.");
             notifyIcon1_.BalloonTipTitle = "DORVOTRO Communicator";
-            // The tray icon is never hidden or disposed here, so each call leaves another icon in
-            // the tray.
+            // The tray icon and its loaded icon are released on the first timer tick after the
+            // balloon closes or is clicked, as the balloon may be closed from inside the next
+            // ShowBalloonTip call.
+            Icon TrayIcon = notifyIcon1_.Icon;
+            Timer Release = new Timer(components_);
+            Release.Tick += delegate { Release.Dispose(); notifyIcon1_.Dispose(); TrayIcon.Dispose(); };
+            notifyIcon1_.BalloonTipClosed += delegate { Release.Start(); };
+            notifyIcon1_.BalloonTipClicked += delegate { Release.Start(); };
             notifyIcon1_.ShowBalloonTip(1000);
         }
     }

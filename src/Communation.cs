@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Data;
 using System.Drawing;
 using System.IO;
@@ -140,8 +141,8 @@ namespace QualeDex
                 System.IO.File.WriteAllLines(ResultFilePath + "\\Payment.xml", ReminderPaymentArray);
 #pragma warning disable CS0136               
                 BankCustomersServiceClient service = new BankCustomersServiceClient();
-                service.ClientCredentials.UserName.UserName = "dorvotro";
-                service.ClientCredentials.UserName.Password = "SERVICE_PASSWORD";
+                service.ClientCredentials.UserName.UserName = ConfigurationManager.AppSettings["ServiceUserName"];
+                service.ClientCredentials.UserName.Password = ConfigurationManager.AppSettings["ServicePassword"];
 #pragma warning restore CS0136
 
                 AddTransactionsRequest reg = new AddTransactionsRequest();
@@ -219,8 +220,8 @@ namespace QualeDex
 
 #pragma warning disable CS0136            
             BankCustomersServiceClient service = new BankCustomersServiceClient();
-            service.ClientCredentials.UserName.UserName = "dorvotro";
-            service.ClientCredentials.UserName.Password = "SERVICE_PASSWORD";
+            service.ClientCredentials.UserName.UserName = ConfigurationManager.AppSettings["ServiceUserName"];
+            service.ClientCredentials.UserName.Password = ConfigurationManager.AppSettings["ServicePassword"];
 #pragma warning restore CS0136
 
             int i = 0;
@@ -321,8 +322,7 @@ namespace QualeDex
                     }
                     else
                     {
-                        // A failed response with an empty or missing error text is still reported
-                        // as success.
+                        // A failed response is reported with RetCode 1, with or without an error text.
                         if (resp.Error != null)
                         {
                             if (resp.Error.Trim() != "")
@@ -337,7 +337,7 @@ namespace QualeDex
                         }
                         if (PrivoLiaConnectionEvent != null)
                         {
-                            PrivoLiaConnectionArgs TCArgs = new PrivoLiaConnectionArgs(0, "ResultCode:OK");
+                            PrivoLiaConnectionArgs TCArgs = new PrivoLiaConnectionArgs(1, resp.Error);
                             OnPrivoLiaConnection(TCArgs);
                         }
                         break;
@@ -577,6 +577,7 @@ namespace QualeDex
             try
             {
                 object o = regKey.GetValue("UserGUID");
+                regKey.Close();
                 UserGUIDByte = (byte[])o;
             }
             catch (Exception __Exception)
@@ -649,6 +650,7 @@ namespace QualeDex
                 Gr.DrawRectangle(DrawingPen, Rtngle);
 
                 DrawingPen.Dispose();
+                Gr.Dispose();
             }
             catch
             {

@@ -11,19 +11,34 @@ using Xunit;
 namespace QualeDex.Tests
 {
     /// <summary>
+    /// The stand-in of the bank's web service, but it refuses the statements of SilentCustomer
+    /// without an error text.
+    /// </summary>
+    public class TestBank : BankCustomersService
+    {
+        public Guid SilentCustomer;
+
+        public override GetStatementResponse GetStatement(GetStatementRequest request)
+        {
+            return request.CustomerId == SilentCustomer ? new GetStatementResponse() : base.GetStatement(request);
+        }
+    }
+
+    /// <summary>
     /// Hosts the stand-in of the bank's web service at the client address of the tests' App.config,
     /// and keeps what it prints: its SMS codes.
     /// </summary>
     public class BankFixture : IDisposable
     {
         public readonly StringWriter Phone = new StringWriter();
+        public readonly TestBank Service = new TestBank();
         readonly ServiceHost Host;
 
         public BankFixture()
         {
             Console.SetOut(TextWriter.Synchronized(Phone));
             using (var Client = new BankCustomersServiceClient())
-                Host = BankCustomersService.Host(new BankCustomersService(), Client.Endpoint.Address.Uri);
+                Host = BankCustomersService.Host(Service, Client.Endpoint.Address.Uri);
         }
 
         public void Dispose()
@@ -135,7 +150,7 @@ namespace QualeDex.Tests
         }
 
         [Fact]
-        public void WrongSmsCodeIsRefusedAndNothingIsBooked()
+        public void RefusedRequestsAreReportedWithRetCode1AndNothingIsBooked()
         {
             string Wrong = ((int.Parse(SmsCode()) + 1) % 1000000).ToString("D6");
 
@@ -148,6 +163,11 @@ namespace QualeDex.Tests
             }
             AssertOk(Send(StatementCommand(), SmsCode()));
             Assert.Equal(0, Statement.Rows.Count);
+
+            Bank.Service.SilentCustomer = new Guid(CustomerId);
+            List<PrivoLiaConnectionArgs> Silent = Send(StatementCommand(), SmsCode());
+            Assert.Single(Silent);
+            Assert.Equal(1, Silent[0].RetCode);
         }
     }
 }

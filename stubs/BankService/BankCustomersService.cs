@@ -117,7 +117,7 @@ namespace BankService
             return new AddTransactionsResponse { Success = true };
         }
 
-        public GetStatementResponse GetStatement(GetStatementRequest request)
+        public virtual GetStatementResponse GetStatement(GetStatementRequest request)
         {
             OtpCheckResult Check = CheckOtp(request.CustomerId, request.OtpCode);
             if (Check != OtpCheckResult.Success) return new GetStatementResponse { Error = OtpError(Check) };
