@@ -139,11 +139,9 @@ namespace QualeDex
                 // The request XML is written to disk first and then read back as the payload, so
                 // the file on disk is exactly what was sent.
                 System.IO.File.WriteAllLines(ResultFilePath + "\\Payment.xml", ReminderPaymentArray);
-#pragma warning disable CS0136               
                 BankCustomersServiceClient service = new BankCustomersServiceClient();
                 service.ClientCredentials.UserName.UserName = ConfigurationManager.AppSettings["ServiceUserName"];
                 service.ClientCredentials.UserName.Password = ConfigurationManager.AppSettings["ServicePassword"];
-#pragma warning restore CS0136
 
                 AddTransactionsRequest reg = new AddTransactionsRequest();
                 // A GUID string that does not parse throws a FormatException, which the catch
@@ -218,11 +216,9 @@ namespace QualeDex
             {
             }
 
-#pragma warning disable CS0136            
             BankCustomersServiceClient service = new BankCustomersServiceClient();
             service.ClientCredentials.UserName.UserName = ConfigurationManager.AppSettings["ServiceUserName"];
             service.ClientCredentials.UserName.Password = ConfigurationManager.AppSettings["ServicePassword"];
-#pragma warning restore CS0136
 
             int i = 0;
             int LastRowNum = 0;
@@ -230,7 +226,7 @@ namespace QualeDex
             // start at 0, 1000, 2000 and so on.
             int Count = 1000;
 
-            while (1 == 1)
+            while (true)
             {
                 // i only ever increases, so this never stops the loop; each branch below ends it
                 // with break.
@@ -250,12 +246,8 @@ namespace QualeDex
                     if (resp.Success)
                     {
                         DataSet ds = new DataSet();
-                        StringReader stringReader = null;
-                        XmlTextReader xtr = null;
-
-
-                        stringReader = new StringReader(resp.Xml);
-                        xtr = new XmlTextReader(stringReader);
+                        StringReader stringReader = new StringReader(resp.Xml);
+                        XmlTextReader xtr = new XmlTextReader(stringReader);
                         // With no resolver, external entities and DTDs in the server's XML are not
                         // fetched.
                         xtr.XmlResolver = null;
@@ -582,7 +574,7 @@ namespace QualeDex
             }
             catch (Exception __Exception)
             {
-                ExceptionMessage = __Exception.Message.ToString();
+                ExceptionMessage = __Exception.Message;
                 return false;
             }
 
