@@ -55,7 +55,7 @@ namespace QualeDex
             // Kept in a field so the other methods can use the same data set; the command is read
             // from row 0 of table 0.
             DataSetForImport = DataSetForImport_;
-            PrivoLiaConnectionArgs TCArgs;
+            PrivoLiaConnectionArgs Args;
 
 
             // An empty Tables collection or an empty first table throws here before any command is
@@ -65,7 +65,7 @@ namespace QualeDex
                 case "PaymentForeign":
                 case "PaymentGEL":
                 case "PaymentGELBulk":                   
-                    Payent(GUID, SMScode, DataSetForImport.Tables[1], ResultFilePath);
+                    SendPayments(GUID, SMScode, DataSetForImport.Tables[1], ResultFilePath);
                     break;
                 case "Statement":
                     GetStatement(GUID, SMScode, DataSetForImport.Tables[0].Rows[0]["StatementAccount"].ToString(), DataSetForImport.Tables[0].Rows[0]["StatementCurrency"].ToString(),
@@ -79,77 +79,77 @@ namespace QualeDex
                     // command text appended.
                     if (PrivoLiaConnectionEvent != null)
                     {
-                        TCArgs = new PrivoLiaConnectionArgs(1, "გაურკვეველი ბრძანება. \nError in command.\n" + DataSetForImport.Tables[0].Rows[0]["Command"]);
-                        OnPrivoLiaConnection(TCArgs);
+                        Args = new PrivoLiaConnectionArgs(1, "გაურკვეველი ბრძანება. \nError in command.\n" + DataSetForImport.Tables[0].Rows[0]["Command"]);
+                        OnPrivoLiaConnection(Args);
                     }
                     break;
             }
         }
 
 
-        private void Payent(string GUID, string SMScode, System.Data.DataTable PaymentDataTable, String ResultFilePath)
+        private void SendPayments(string GUID, string SMScode, System.Data.DataTable PaymentDataTable, String ResultFilePath)
         {
 
 
             // The size must match the lines written below: 22 lines per payment row plus 3 wrapper
             // lines. For 2 rows that is 51 lines in a 51-slot array, leaving 2 slots per row null.
-            string[] ReminderPaymentArray = new string[PaymentDataTable.Rows.Count * 24 + 3];
+            string[] PaymentXmlLines = new string[PaymentDataTable.Rows.Count * 24 + 3];
             int i = 0;
-            ReminderPaymentArray[i] = "<PMTTRNRQ>"; i++;
+            PaymentXmlLines[i] = "<PMTTRNRQ>"; i++;
             // The transaction id is sent empty.
-            ReminderPaymentArray[i] = " <TRNUID></TRNUID>"; i++;
+            PaymentXmlLines[i] = " <TRNUID></TRNUID>"; i++;
 
 
             for (int row = 0; row < PaymentDataTable.Rows.Count; row++)
             {
-                ReminderPaymentArray[i] = " <PMTRQ>"; i++;
-                ReminderPaymentArray[i] = "  <PMTINFO>"; i++;
-                ReminderPaymentArray[i] = "    <DOCNUM>" + PaymentDataTable.Rows[row]["DocumentNumber"].ToString().Trim() + "</DOCNUM>"; i++;
-                ReminderPaymentArray[i] = "    <BANKACCTFROM>"; i++;
-                ReminderPaymentArray[i] = "     <ACCTID>" + PaymentDataTable.Rows[row]["PayerAccountNumber"].ToString().Trim() + "</ACCTID>"; i++;
-                ReminderPaymentArray[i] = "     <CURSYM>" + PaymentDataTable.Rows[row]["Currency"].ToString().Trim() + "</CURSYM>"; i++;
-                ReminderPaymentArray[i] = "    </BANKACCTFROM>"; i++;
+                PaymentXmlLines[i] = " <PMTRQ>"; i++;
+                PaymentXmlLines[i] = "  <PMTINFO>"; i++;
+                PaymentXmlLines[i] = "    <DOCNUM>" + PaymentDataTable.Rows[row]["DocumentNumber"].ToString().Trim() + "</DOCNUM>"; i++;
+                PaymentXmlLines[i] = "    <BANKACCTFROM>"; i++;
+                PaymentXmlLines[i] = "     <ACCTID>" + PaymentDataTable.Rows[row]["PayerAccountNumber"].ToString().Trim() + "</ACCTID>"; i++;
+                PaymentXmlLines[i] = "     <CURSYM>" + PaymentDataTable.Rows[row]["Currency"].ToString().Trim() + "</CURSYM>"; i++;
+                PaymentXmlLines[i] = "    </BANKACCTFROM>"; i++;
                 // Amount goes out through ToString with no format, so the decimal separator
                 // follows the current culture.
-                ReminderPaymentArray[i] = "    <TRNAMT>" + PaymentDataTable.Rows[row]["Amount"].ToString() + "</TRNAMT>"; i++;
-                ReminderPaymentArray[i] = "    <BANKACCTTO>"; i++;
-                ReminderPaymentArray[i] = "     <ACCTID>" + PaymentDataTable.Rows[row]["BeneficiaryAccountNumber"].ToString().Trim() + "</ACCTID>"; i++;
+                PaymentXmlLines[i] = "    <TRNAMT>" + PaymentDataTable.Rows[row]["Amount"].ToString() + "</TRNAMT>"; i++;
+                PaymentXmlLines[i] = "    <BANKACCTTO>"; i++;
+                PaymentXmlLines[i] = "     <ACCTID>" + PaymentDataTable.Rows[row]["BeneficiaryAccountNumber"].ToString().Trim() + "</ACCTID>"; i++;
                 // Only the beneficiary name and memo are XML-escaped; account numbers, currency
                 // and document number are written as they are.
-                ReminderPaymentArray[i] = "     <ACCTNAME>" + System.Security.SecurityElement.Escape(PaymentDataTable.Rows[row]["BeneficiaryName"].ToString().Trim()) + "</ACCTNAME>"; i++;
-                ReminderPaymentArray[i] = "     <CURSYM>" + PaymentDataTable.Rows[row]["Currency"].ToString().Trim() + "</CURSYM>"; i++;
-                ReminderPaymentArray[i] = "     <BANKID></BANKID>"; i++;
-                ReminderPaymentArray[i] = "     <BANKNAME></BANKNAME>"; i++;
-                ReminderPaymentArray[i] = "     <BANKACCTINTERMED></BANKACCTINTERMED>"; i++;
-                ReminderPaymentArray[i] = "    </BANKACCTTO>"; i++;
-                ReminderPaymentArray[i] = "    <MEMO>" + System.Security.SecurityElement.Escape(PaymentDataTable.Rows[row]["Nomination"].ToString().Trim()) + "</MEMO>"; i++;
-                ReminderPaymentArray[i] = "    <STATUS>"; i++;
-                ReminderPaymentArray[i] = "    <CODE></CODE>"; i++;
-                ReminderPaymentArray[i] = "    <SEVERITY></SEVERITY>"; i++;
-                ReminderPaymentArray[i] = "    <MESSAGE></MESSAGE>"; i++;
-                ReminderPaymentArray[i] = "    </STATUS>"; i++;
-                ReminderPaymentArray[i] = "   </PMTINFO>"; i++;
-                ReminderPaymentArray[i] = " </PMTRQ>"; i++;
+                PaymentXmlLines[i] = "     <ACCTNAME>" + System.Security.SecurityElement.Escape(PaymentDataTable.Rows[row]["BeneficiaryName"].ToString().Trim()) + "</ACCTNAME>"; i++;
+                PaymentXmlLines[i] = "     <CURSYM>" + PaymentDataTable.Rows[row]["Currency"].ToString().Trim() + "</CURSYM>"; i++;
+                PaymentXmlLines[i] = "     <BANKID></BANKID>"; i++;
+                PaymentXmlLines[i] = "     <BANKNAME></BANKNAME>"; i++;
+                PaymentXmlLines[i] = "     <BANKACCTINTERMED></BANKACCTINTERMED>"; i++;
+                PaymentXmlLines[i] = "    </BANKACCTTO>"; i++;
+                PaymentXmlLines[i] = "    <MEMO>" + System.Security.SecurityElement.Escape(PaymentDataTable.Rows[row]["Nomination"].ToString().Trim()) + "</MEMO>"; i++;
+                PaymentXmlLines[i] = "    <STATUS>"; i++;
+                PaymentXmlLines[i] = "    <CODE></CODE>"; i++;
+                PaymentXmlLines[i] = "    <SEVERITY></SEVERITY>"; i++;
+                PaymentXmlLines[i] = "    <MESSAGE></MESSAGE>"; i++;
+                PaymentXmlLines[i] = "    </STATUS>"; i++;
+                PaymentXmlLines[i] = "   </PMTINFO>"; i++;
+                PaymentXmlLines[i] = " </PMTRQ>"; i++;
 
             }
-            ReminderPaymentArray[i] = "</PMTTRNRQ>"; 
+            PaymentXmlLines[i] = "</PMTTRNRQ>"; 
 
             try
             {
                 // The request XML is written to disk first and then read back as the payload, so
                 // the file on disk is exactly what was sent.
-                System.IO.File.WriteAllLines(ResultFilePath + "\\Payment.xml", ReminderPaymentArray);
+                System.IO.File.WriteAllLines(ResultFilePath + "\\Payment.xml", PaymentXmlLines);
                 BankCustomersServiceClient service = new BankCustomersServiceClient();
                 service.ClientCredentials.UserName.UserName = ConfigurationManager.AppSettings["ServiceUserName"];
                 service.ClientCredentials.UserName.Password = ConfigurationManager.AppSettings["ServicePassword"];
 
-                AddTransactionsRequest reg = new AddTransactionsRequest();
+                AddTransactionsRequest request = new AddTransactionsRequest();
                 // A GUID string that does not parse throws a FormatException, which the catch
                 // below reports as RetCode 1.
-                reg.CustomerId = new Guid(GUID);
-                reg.Xml = GetTransactions(ResultFilePath, "Payment.xml");
-                reg.OtpCode = SMScode;
-                AddTransactionsResponse resp = service.AddTransactions(reg);
+                request.CustomerId = new Guid(GUID);
+                request.Xml = GetTransactions(ResultFilePath, "Payment.xml");
+                request.OtpCode = SMScode;
+                AddTransactionsResponse resp = service.AddTransactions(request);
 
                 // On success the event reports "ResultCode:OK"; otherwise resp.Error is passed on
                 // as it is, even when null.
@@ -157,16 +157,16 @@ namespace QualeDex
                 {
                     if (PrivoLiaConnectionEvent != null)
                     {
-                        PrivoLiaConnectionArgs TCArgs = new PrivoLiaConnectionArgs(0, "ResultCode:OK");
-                        OnPrivoLiaConnection(TCArgs);
+                        PrivoLiaConnectionArgs Args = new PrivoLiaConnectionArgs(0, "ResultCode:OK");
+                        OnPrivoLiaConnection(Args);
                     }
                     return;
                 }
 
                 if (PrivoLiaConnectionEvent != null)
                 {
-                    PrivoLiaConnectionArgs TCArgs = new PrivoLiaConnectionArgs(1, resp.Error);
-                    OnPrivoLiaConnection(TCArgs);
+                    PrivoLiaConnectionArgs Args = new PrivoLiaConnectionArgs(1, resp.Error);
+                    OnPrivoLiaConnection(Args);
                 }
 
             }
@@ -174,8 +174,8 @@ namespace QualeDex
             {
                 if (PrivoLiaConnectionEvent != null)
                 {
-                    PrivoLiaConnectionArgs TCArgs = new PrivoLiaConnectionArgs(1, e.Message);
-                    OnPrivoLiaConnection(TCArgs);
+                    PrivoLiaConnectionArgs Args = new PrivoLiaConnectionArgs(1, e.Message);
+                    OnPrivoLiaConnection(Args);
                 }
 
             }
@@ -185,20 +185,20 @@ namespace QualeDex
         /// <summary>
         /// Reads the whole file as text; a missing file throws to the caller.
         /// </summary>
-        private static string GetTransactions(string ResultFilePath, string FieName)
+        private static string GetTransactions(string ResultFilePath, string FileName)
         {
-            string fileName = Path.Combine(ResultFilePath, FieName);
-            return File.ReadAllText(fileName);
+            string filePath = Path.Combine(ResultFilePath, FileName);
+            return File.ReadAllText(filePath);
         }
 
-        private void GetStatement(string GUID, string SMScode, string Account, string Currency_, DateTime FromDate, DateTime ToDate, String FilePath,
+        private void GetStatement(string GUID, string SMScode, string Account, string Currency, DateTime FromDate, DateTime ToDate, String FilePath,
                                   System.Data.DataTable DataTableForStatement,
                                   System.Data.DataTable DataTableForAccountBalance, System.Data.DataTable DataTableForCurrencyRate)
         {
-            WriteResultXML WrR = new WriteResultXML();
+            WriteResultXML ResultTables = new WriteResultXML();
             // Prepares the output tables before anything is downloaded; the tables passed in are
             // changed in place.
-            WrR.CreateDTForExportStatement(DataTableForStatement, DataTableForAccountBalance, DataTableForCurrencyRate);
+            ResultTables.CreateDTForExportStatement(DataTableForStatement, DataTableForAccountBalance, DataTableForCurrencyRate);
 
             // Removes the debug dumps from the last run. These are looked up in the current
             // directory, not in FilePath.
@@ -233,16 +233,16 @@ namespace QualeDex
                 if (i < 0) break;
                 try
                 {
-                    GetStatementRequest ToGetStatement = new GetStatementRequest();
-                    ToGetStatement.CustomerId = new Guid(GUID); 		// მომხმარებლის იდენტიფიკაცია ბანკის მხარეს
+                    GetStatementRequest request = new GetStatementRequest();
+                    request.CustomerId = new Guid(GUID); 		// მომხმარებლის იდენტიფიკაცია ბანკის მხარეს
                     // Only the date part is sent; the time of day is dropped.
-                    ToGetStatement.StartDate = new DateTime(FromDate.Year, FromDate.Month, FromDate.Day);
-                    ToGetStatement.EndDate = new DateTime(ToDate.Year, ToDate.Month, ToDate.Day);
-                    ToGetStatement.LastRowNum = LastRowNum;
-                    ToGetStatement.Count = Count;
+                    request.StartDate = new DateTime(FromDate.Year, FromDate.Month, FromDate.Day);
+                    request.EndDate = new DateTime(ToDate.Year, ToDate.Month, ToDate.Day);
+                    request.LastRowNum = LastRowNum;
+                    request.Count = Count;
                     // The same one-time code is sent again with every page request.
-                    ToGetStatement.OtpCode = SMScode;           // ერთ ჯერ გამოყენებადი კოდი სმს-ით
-                    GetStatementResponse resp = service.GetStatement(ToGetStatement);
+                    request.OtpCode = SMScode;           // ერთ ჯერ გამოყენებადი კოდი სმს-ით
+                    GetStatementResponse resp = service.GetStatement(request);
                     if (resp.Success)
                     {
                         DataSet ds = new DataSet();
@@ -261,7 +261,7 @@ namespace QualeDex
 
                             // Each page appends to the caller's tables, so rows build up across
                             // pages.
-                            GetTableByAccount(Account, Currency_, ds, DataTableForStatement, DataTableForAccountBalance, FromDate, ToDate);
+                            GetTableByAccount(Account, Currency, ds, DataTableForStatement, DataTableForAccountBalance, FromDate, ToDate);
 
                             //If no more rows were received the result is written and downloading stops, otherwise it is executed again.
                             if (!IsReceiveInfoExists(ds, Count))
@@ -284,16 +284,16 @@ namespace QualeDex
                                 {
                                     if (PrivoLiaConnectionEvent != null)
                                     {
-                                        PrivoLiaConnectionArgs TCArgs = new PrivoLiaConnectionArgs(1, e.Message);
-                                        OnPrivoLiaConnection(TCArgs);
+                                        PrivoLiaConnectionArgs Args = new PrivoLiaConnectionArgs(1, e.Message);
+                                        OnPrivoLiaConnection(Args);
                                     }
                                     break;
                                 }
                                 
                                 if (PrivoLiaConnectionEvent != null)
                                 {
-                                    PrivoLiaConnectionArgs TCArgs = new PrivoLiaConnectionArgs(0, "ResultCode:OK");
-                                    OnPrivoLiaConnection(TCArgs);
+                                    PrivoLiaConnectionArgs Args = new PrivoLiaConnectionArgs(0, "ResultCode:OK");
+                                    OnPrivoLiaConnection(Args);
                                 }
                                 break;
                             }
@@ -304,8 +304,8 @@ namespace QualeDex
                         {
                             if (PrivoLiaConnectionEvent != null)
                             {
-                                PrivoLiaConnectionArgs TCArgs = new PrivoLiaConnectionArgs(1, e.Message);
-                                OnPrivoLiaConnection(TCArgs);
+                                PrivoLiaConnectionArgs Args = new PrivoLiaConnectionArgs(1, e.Message);
+                                OnPrivoLiaConnection(Args);
                             }
                             break;
                         }
@@ -321,16 +321,16 @@ namespace QualeDex
                             {
                                 if (PrivoLiaConnectionEvent != null)
                                 {
-                                    PrivoLiaConnectionArgs TCArgs = new PrivoLiaConnectionArgs(1, resp.Error);
-                                    OnPrivoLiaConnection(TCArgs);
+                                    PrivoLiaConnectionArgs Args = new PrivoLiaConnectionArgs(1, resp.Error);
+                                    OnPrivoLiaConnection(Args);
                                 }
                                 break;
                             }
                         }
                         if (PrivoLiaConnectionEvent != null)
                         {
-                            PrivoLiaConnectionArgs TCArgs = new PrivoLiaConnectionArgs(1, resp.Error);
-                            OnPrivoLiaConnection(TCArgs);
+                            PrivoLiaConnectionArgs Args = new PrivoLiaConnectionArgs(1, resp.Error);
+                            OnPrivoLiaConnection(Args);
                         }
                         break;
                     }
@@ -340,8 +340,8 @@ namespace QualeDex
                 {
                     if (PrivoLiaConnectionEvent != null)
                     {
-                        PrivoLiaConnectionArgs TCArgs = new PrivoLiaConnectionArgs(1, e.Message);
-                        OnPrivoLiaConnection(TCArgs);
+                        PrivoLiaConnectionArgs Args = new PrivoLiaConnectionArgs(1, e.Message);
+                        OnPrivoLiaConnection(Args);
                     }
                     break;
                 }
@@ -382,27 +382,27 @@ namespace QualeDex
         /// გადმოწერილი ამონაწერიდან ავსებს ანგარიშის ამონაწერისა და ნაშთების ცხრილებს
         /// </summary>
         /// <param name="DSForShow">გადაწერილი ამოწერები</param>
-        private void GetTableByAccount(string Account, string Currency_, DataSet DSForShow,
+        private void GetTableByAccount(string Account, string Currency, DataSet DSForShow,
                                        System.Data.DataTable DataTableForStatement,
                                        System.Data.DataTable DataTableForAccountBalance, DateTime FromDate, DateTime ToDate)
         {
-            DataTable TempDataTable;
+            DataTable AccountInfo;
             if (DSForShow.Tables["ACCOUNT_INFO"] != null)
-                TempDataTable = DSForShow.Tables["ACCOUNT_INFO"];
+                AccountInfo = DSForShow.Tables["ACCOUNT_INFO"];
             else return;//If tabels are absent there is no data
 
             // Single quotes are doubled so account and currency cannot break the filter
             // expression; only the account is trimmed.
-            DataRow[] DRStatemetPeriod = TempDataTable.Select("ACCOUNT='" + Account.Trim().Replace("'", "''") + "' AND CCY='" + Currency_.Replace("'", "''") + "'");
+            DataRow[] AccountRows = AccountInfo.Select("ACCOUNT='" + Account.Trim().Replace("'", "''") + "' AND CCY='" + Currency.Replace("'", "''") + "'");
 
-            if (DRStatemetPeriod.Length > 0)
+            if (AccountRows.Length > 0)
             {
-                FillEntries(Account, Currency_, DSForShow, DataTableForStatement);
+                FillEntries(Account, Currency, DSForShow, DataTableForStatement);
                 // The balance row is added only once, taken from the first page that has a match,
                 // and holds the requested dates rather than dates from the bank.
                 if (DataTableForAccountBalance.Rows.Count == 0)
                 {
-                    DataTableForAccountBalance.Rows.Add(new object[] { FromDate.ToString("yyyy-MM-dd"), DRStatemetPeriod[0]["START_BALANCE"].ToString(), ToDate.ToString("yyyy-MM-dd"), DRStatemetPeriod[0]["END_BALANCE"].ToString() });
+                    DataTableForAccountBalance.Rows.Add(new object[] { FromDate.ToString("yyyy-MM-dd"), AccountRows[0]["START_BALANCE"].ToString(), ToDate.ToString("yyyy-MM-dd"), AccountRows[0]["END_BALANCE"].ToString() });
                 }
             }
         }
@@ -412,14 +412,14 @@ namespace QualeDex
         /// </summary>
         /// <param name="Account">ანგარიშის ნომერი რომლის მონაცემებსაც ეძებს ამონაწერიდან</param>
         /// <param name="DSForShow">გადაწერილი ამოწერები</param>
-        private void FillEntries(string Account, string Currency_, DataSet DSForShow, System.Data.DataTable DataTableForStatement)
+        private void FillEntries(string Account, string Currency, DataSet DSForShow, System.Data.DataTable DataTableForStatement)
         {
             DataTable PMTINFO = DSForShow.Tables["PMTINFO"];
             if (PMTINFO != null)
             {
                 foreach (DataRow Dr in PMTINFO.Rows)
                 {
-                    if (Dr["CCY"].ToString() == Currency_)
+                    if (Dr["CCY"].ToString() == Currency)
                     {
                         // If this specified account is in debit or credit
                         if (Dr["DEBIT"].ToString() == Account || Dr["CREDIT"].ToString() == Account)
@@ -441,36 +441,36 @@ namespace QualeDex
                                System.Data.DataTable DataTableForStatement, DataTable Entries)
         {
             // The index is taken before the empty row is added, so it points at the new row.
-            int RowRow = DataTableForStatement.Rows.Count;
+            int NewRowIndex = DataTableForStatement.Rows.Count;
             DataTableForStatement.Rows.Add(new object[] { });
-            DataRow DR1 = DataTableForStatement.Rows[RowRow];
+            DataRow NewRow = DataTableForStatement.Rows[NewRowIndex];
             // DOC_DATE is expected as yyyyMMdd, for example 20240131 becomes 2024-01-31; a shorter
             // value throws.
-            DR1["Date"] = DR["DOC_DATE"].ToString().Substring(0, 4) + "-" + DR["DOC_DATE"].ToString().Substring(4, 2) + "-" + DR["DOC_DATE"].ToString().Substring(6, 2);
-            DataTableForStatement.Rows[RowRow]["Doc"] = DR["DOC_NUM"].ToString();                 // "Document"
-            DataTableForStatement.Rows[RowRow]["DebitAmount"] = (DR["DEBIT"].ToString() == Account ? DR["AMOUNT"].ToString() : "0.00");
-            DataTableForStatement.Rows[RowRow]["CreditAmount"] = (DR["CREDIT"].ToString() == Account ? DR["AMOUNT"].ToString() : "0.00");
+            NewRow["Date"] = DR["DOC_DATE"].ToString().Substring(0, 4) + "-" + DR["DOC_DATE"].ToString().Substring(4, 2) + "-" + DR["DOC_DATE"].ToString().Substring(6, 2);
+            DataTableForStatement.Rows[NewRowIndex]["Doc"] = DR["DOC_NUM"].ToString();                 // "Document"
+            DataTableForStatement.Rows[NewRowIndex]["DebitAmount"] = (DR["DEBIT"].ToString() == Account ? DR["AMOUNT"].ToString() : "0.00");
+            DataTableForStatement.Rows[NewRowIndex]["CreditAmount"] = (DR["CREDIT"].ToString() == Account ? DR["AMOUNT"].ToString() : "0.00");
             // When the account is on both sides, the debit side is used and the entry shows the
             // amount as both debit and credit.
             if (DR["DEBIT"].ToString() == Account)
             {
-                DataTableForStatement.Rows[RowRow]["CorAccount"] = DR["CREDIT"].ToString();                     // "Corresponding account"
-                if (ColumnExists("RECEIVER_ACC_NAME", Entries)) DataTableForStatement.Rows[RowRow]["Receiver"] = DR["RECEIVER_ACC_NAME"].ToString();
-                if (ColumnExists("RECEIVER_TAX_CODE", Entries)) DataTableForStatement.Rows[RowRow]["ReceiverCode"] = DR["RECEIVER_TAX_CODE"].ToString();
-                if (ColumnExists("RECEIVER_BANK_CODE", Entries)) DataTableForStatement.Rows[RowRow]["ReceiverBankeCode"] = DR["RECEIVER_BANK_CODE"].ToString();
+                DataTableForStatement.Rows[NewRowIndex]["CorAccount"] = DR["CREDIT"].ToString();                     // "Corresponding account"
+                if (ColumnExists("RECEIVER_ACC_NAME", Entries)) DataTableForStatement.Rows[NewRowIndex]["Receiver"] = DR["RECEIVER_ACC_NAME"].ToString();
+                if (ColumnExists("RECEIVER_TAX_CODE", Entries)) DataTableForStatement.Rows[NewRowIndex]["ReceiverCode"] = DR["RECEIVER_TAX_CODE"].ToString();
+                if (ColumnExists("RECEIVER_BANK_CODE", Entries)) DataTableForStatement.Rows[NewRowIndex]["ReceiverBankeCode"] = DR["RECEIVER_BANK_CODE"].ToString();
             }
             else
             {
-                DataTableForStatement.Rows[RowRow]["CorAccount"] = DR["DEBIT"].ToString();                     // "Corresponding account"
-                if (ColumnExists("SENDER_ACC_NAME", Entries)) DataTableForStatement.Rows[RowRow]["Sender"] = DR["SENDER_ACC_NAME"].ToString();
-                if (ColumnExists("SENDER_TAX_CODE", Entries)) DataTableForStatement.Rows[RowRow]["SenderCode"] = DR["SENDER_TAX_CODE"].ToString();
-                if (ColumnExists("SENDER_BANK_CODE", Entries)) DataTableForStatement.Rows[RowRow]["SenderBankeCode"] = DR["SENDER_BANK_CODE"].ToString();
+                DataTableForStatement.Rows[NewRowIndex]["CorAccount"] = DR["DEBIT"].ToString();                     // "Corresponding account"
+                if (ColumnExists("SENDER_ACC_NAME", Entries)) DataTableForStatement.Rows[NewRowIndex]["Sender"] = DR["SENDER_ACC_NAME"].ToString();
+                if (ColumnExists("SENDER_TAX_CODE", Entries)) DataTableForStatement.Rows[NewRowIndex]["SenderCode"] = DR["SENDER_TAX_CODE"].ToString();
+                if (ColumnExists("SENDER_BANK_CODE", Entries)) DataTableForStatement.Rows[NewRowIndex]["SenderBankeCode"] = DR["SENDER_BANK_CODE"].ToString();
             }
-            DataTableForStatement.Rows[RowRow]["Comment"] = DR["DESCRIP"].ToString();                           // "Comment"
+            DataTableForStatement.Rows[NewRowIndex]["Comment"] = DR["DESCRIP"].ToString();                           // "Comment"
             // OP_MUN may be missing from the response; the empty catch then leaves ID blank.
             try  
             {
-                DataTableForStatement.Rows[RowRow]["ID"] = DR["OP_MUN"].ToString();                           // "ID"
+                DataTableForStatement.Rows[NewRowIndex]["ID"] = DR["OP_MUN"].ToString();                           // "ID"
             } catch {
             }
 
@@ -572,9 +572,9 @@ namespace QualeDex
                 regKey.Close();
                 UserGUIDByte = (byte[])o;
             }
-            catch (Exception __Exception)
+            catch (Exception e)
             {
-                ExceptionMessage = __Exception.Message;
+                ExceptionMessage = e.Message;
                 return false;
             }
 
@@ -614,32 +614,32 @@ namespace QualeDex
         /// </summary>
         public void AlarmIsReaqired(System.Windows.Forms.Control Ctrl, bool SetFocus = true)
         {
-            Color TempColor = Ctrl.BackColor;
-            PaintRegtangle(Ctrl, Color.Red);
+            Color OriginalColor = Ctrl.BackColor;
+            PaintRectangle(Ctrl, Color.Red);
             Thread.Sleep(100);
-            PaintRegtangle(Ctrl, TempColor);
+            PaintRectangle(Ctrl, OriginalColor);
             Thread.Sleep(100);
-            PaintRegtangle(Ctrl, Color.Red);
+            PaintRectangle(Ctrl, Color.Red);
             Thread.Sleep(100);
-            PaintRegtangle(Ctrl, TempColor);
+            PaintRectangle(Ctrl, OriginalColor);
             Thread.Sleep(100);
-            PaintRegtangle(Ctrl, Color.Red);
+            PaintRectangle(Ctrl, Color.Red);
             Thread.Sleep(100);
-            PaintRegtangle(Ctrl, TempColor);
+            PaintRectangle(Ctrl, OriginalColor);
             if (SetFocus) Ctrl.Focus();
         }
 
-        private void PaintRegtangle(System.Windows.Forms.Control Ctrl, Color _Color, int PenWidth = 1)
+        private void PaintRectangle(System.Windows.Forms.Control Ctrl, Color FrameColor, int PenWidth = 1)
         {
             try
             {
                 System.Drawing.Graphics Gr = Ctrl.CreateGraphics();
                 // The frame sits 1 pixel in from the top-left and 5 pixels in from the right and
                 // bottom.
-                Rectangle Rtngle = new Rectangle(1, 1, Ctrl.Width - 6, Ctrl.Height - 6);
+                Rectangle Frame = new Rectangle(1, 1, Ctrl.Width - 6, Ctrl.Height - 6);
 
-                Pen DrawingPen = new Pen(_Color, PenWidth);
-                Gr.DrawRectangle(DrawingPen, Rtngle);
+                Pen DrawingPen = new Pen(FrameColor, PenWidth);
+                Gr.DrawRectangle(DrawingPen, Frame);
 
                 DrawingPen.Dispose();
                 Gr.Dispose();
