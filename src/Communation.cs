@@ -91,8 +91,8 @@ namespace QualeDex
         {
 
 
-            // The size must match the lines written below: 22 lines per payment row plus 3 wrapper
-            // lines. For 2 rows that is 51 lines in a 51-slot array, leaving 2 slots per row null.
+            // The size must match the lines written below: 24 lines per payment row plus 3 wrapper
+            // lines.
             string[] PaymentXmlLines = new string[PaymentDataTable.Rows.Count * 24 + 3];
             int i = 0;
             PaymentXmlLines[i] = "<PMTTRNRQ>"; i++;
