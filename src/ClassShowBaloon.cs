@@ -14,8 +14,8 @@ namespace QualeDex
     {
         public void Show(int MessageType = 0)
         {
-            Container components_ = new Container();
-            NotifyIcon notifyIcon1_ = new NotifyIcon(components_);
+            Container components = new Container();
+            NotifyIcon notifyIcon = new NotifyIcon(components);
 
             //Get full path of direcory where exe file exists
             string DirPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
@@ -24,22 +24,22 @@ namespace QualeDex
 
             // Expects DORVOTRO.ico next to the executable; if it is absent the Icon constructor
             // throws and no balloon appears.
-            notifyIcon1_.Icon = new Icon(IconPath);
-            notifyIcon1_.Visible = true;
-            if (MessageType == 0) notifyIcon1_.BalloonTipText = ("3-ჯერ არასწორი SMS კოდის მითითების შემდეგ " +
+            notifyIcon.Icon = new Icon(IconPath);
+            notifyIcon.Visible = true;
+            if (MessageType == 0) notifyIcon.BalloonTipText = ("3-ჯერ არასწორი SMS კოდის მითითების შემდეგ " +
                 "მომხმარებელი დროებით იბლოკება. განბლოკვა ხდება ერთი საათის შემდეგ.\r\n" +
                 "In case user enters wrong SMS code more than 3 times he/she is blocked. Unblock period is one hour.");
-            else notifyIcon1_.BalloonTipText = ("გამოგზავნილი SMS კოდის ვალიდურია 3 წუთის განმავლობაში.\r\n" + "Sent SMS code is valid during 3 minuts.");
-            notifyIcon1_.BalloonTipTitle = "DORVOTRO Communicator";
+            else notifyIcon.BalloonTipText = ("გამოგზავნილი SMS კოდის ვალიდურია 3 წუთის განმავლობაში.\r\n" + "Sent SMS code is valid during 3 minuts.");
+            notifyIcon.BalloonTipTitle = "DORVOTRO Communicator";
             // The tray icon and its loaded icon are released on the first timer tick after the
             // balloon closes or is clicked, as the balloon may be closed from inside the next
             // ShowBalloonTip call.
-            Icon TrayIcon = notifyIcon1_.Icon;
-            Timer Release = new Timer(components_);
-            Release.Tick += delegate { Release.Dispose(); notifyIcon1_.Dispose(); TrayIcon.Dispose(); };
-            notifyIcon1_.BalloonTipClosed += delegate { Release.Start(); };
-            notifyIcon1_.BalloonTipClicked += delegate { Release.Start(); };
-            notifyIcon1_.ShowBalloonTip(1000);
+            Icon TrayIcon = notifyIcon.Icon;
+            Timer Release = new Timer(components);
+            Release.Tick += delegate { Release.Dispose(); notifyIcon.Dispose(); TrayIcon.Dispose(); };
+            notifyIcon.BalloonTipClosed += delegate { Release.Start(); };
+            notifyIcon.BalloonTipClicked += delegate { Release.Start(); };
+            notifyIcon.ShowBalloonTip(1000);
         }
     }
 }
