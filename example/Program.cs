@@ -13,22 +13,22 @@ namespace Example
         static int Main(string[] args)
         {
             var Comm = new Communation();
-            string Guid_ = "";
+            string UserGUID = "";
             bool Save = true;
             if (args.Length > 3)
             {
-                Guid_ = args[3];
-                Comm.SetUserGUID(Guid_, true);
+                UserGUID = args[3];
+                Comm.SetUserGUID(UserGUID, true);
             }
-            else Comm.GetUserproperties(ref Guid_, ref Save);
-            if (Guid_ == "")
+            else Comm.GetUserproperties(ref UserGUID, ref Save);
+            if (UserGUID == "")
             {
                 Console.Error.WriteLine("No customer GUID: give it as the fourth argument.");
                 return 1;
             }
 
             var Bank = new BankCustomersServiceClient();
-            SendOtpResponse Otp = Bank.SendOtp(new SendOtpRequest { CustomerId = new Guid(Guid_) });
+            SendOtpResponse Otp = Bank.SendOtp(new SendOtpRequest { CustomerId = new Guid(UserGUID) });
             if (!Otp.Success)
             {
                 Console.Error.WriteLine(Otp.Error);
@@ -50,7 +50,7 @@ namespace Example
                 RetCode = e.RetCode;
                 Console.WriteLine("RetCode " + e.RetCode + ": " + e.ErrorDesctription);
             };
-            Comm.SendAndReceave(Guid_, SMScode, Commands, DateTime.Parse(args[1]), DateTime.Parse(args[2]),
+            Comm.SendAndReceave(UserGUID, SMScode, Commands, DateTime.Parse(args[1]), DateTime.Parse(args[2]),
                                 Directory.GetCurrentDirectory(), Statement, Balance, new DataTable());
 
             foreach (DataTable Table in new[] { Statement, Balance })
