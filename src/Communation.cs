@@ -315,18 +315,6 @@ namespace QualeDex
                     else
                     {
                         // A failed response is reported with RetCode 1, with or without an error text.
-                        if (resp.Error != null)
-                        {
-                            if (resp.Error.Trim() != "")
-                            {
-                                if (PrivoLiaConnectionEvent != null)
-                                {
-                                    PrivoLiaConnectionArgs Args = new PrivoLiaConnectionArgs(1, resp.Error);
-                                    OnPrivoLiaConnection(Args);
-                                }
-                                break;
-                            }
-                        }
                         if (PrivoLiaConnectionEvent != null)
                         {
                             PrivoLiaConnectionArgs Args = new PrivoLiaConnectionArgs(1, resp.Error);
