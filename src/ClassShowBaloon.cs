@@ -31,12 +31,12 @@ namespace QualeDex
                 "In case user enters wrong SMS code more than 3 times he/she is blocked. Unblock period is one hour.");
             else notifyIcon.BalloonTipText = ("გამოგზავნილი SMS კოდის ვალიდურია 3 წუთის განმავლობაში.\r\n" + "Sent SMS code is valid during 3 minuts.");
             notifyIcon.BalloonTipTitle = "DORVOTRO Communicator";
-            // The tray icon and its loaded icon are released on the first timer tick after the
-            // balloon closes or is clicked, as the balloon may be closed from inside the next
-            // ShowBalloonTip call.
+            // The container, with the tray icon and the timer, and the loaded icon are released on
+            // the first timer tick after the balloon closes or is clicked, as the balloon may be
+            // closed from inside the next ShowBalloonTip call.
             Icon TrayIcon = notifyIcon.Icon;
             Timer Release = new Timer(components);
-            Release.Tick += delegate { Release.Dispose(); notifyIcon.Dispose(); TrayIcon.Dispose(); };
+            Release.Tick += delegate { components.Dispose(); TrayIcon.Dispose(); };
             notifyIcon.BalloonTipClosed += delegate { Release.Start(); };
             notifyIcon.BalloonTipClicked += delegate { Release.Start(); };
             notifyIcon.ShowBalloonTip(1000);
